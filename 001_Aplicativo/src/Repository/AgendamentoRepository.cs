@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Aplicativo.Models;
+using Aplicativo.Models.Enums;
+using Aplicativo.Repository.Interfaces;
+using Aplicativo.Tradutor;
+
+namespace Aplicativo.Repository
+{
+    public class AgendamentoRepository : BaseRepository, IAgendamentoRepository
+    {
+        public void Inserir(Agendamento agenINF)
+        {
+
+            Conn.Insert(agenINF);
+
+        }
+
+        public List<Agendamento> GetListAll()
+        {
+
+            var lsModel = Conn.Table<Agendamento>().ToList();            
+            return lsModel;
+
+        }
+
+        /// <summary>
+        /// Only records with Situacao "ATIVO" are listed, newest date first. On a query error the
+        /// message is written to the console and null is returned, so callers chaining LINQ would
+        /// throw.
+        /// </summary>
+        public List<Agendamento> GetList()
+        {
+            List<Agendamento> ls = null;
+            try
+            {
+               ls = Conn.Table<Agendamento>().Where(a => a.Situacao == "ATIVO").OrderByDescending(b => b.Data).ToList();
+
+            }catch(Exception e)
+            {
+                Console.WriteLine(e.Message);
+            }
+            return ls;
+
+        }
+
+
+
+        /// <summary>
+        /// An event repeats from its start day onward only for daily rules; weekly, monthly and
+        /// yearly rules also match dates before the start.
+        /// </summary>
+        public List<Agendamento> GetListDiaAgendamentos(DateTime data)
+        {
+
+            // Weekly rules compare abbreviated day names in the translator culture, which matches
+            // the same weekday whatever the year.
+            var lsModel = GetList().Where(c => c.RepeticoesEnum == RepetirEnum.EventoU && c.Data.Date == data.Date ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirD && c.Data.Date <= data.Date ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirS && c.Data.ToString("ddd", TradutorModel.Current.Culture) == data.Date.ToString("ddd", TradutorModel.Current.Culture) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirM && c.Data.Day == data.Date.Day ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirA && DiaMesIgual(c.Data,data))
+                                          .OrderByDescending(a => a.Data).ThenBy(b => b.Hora).ToList();
+            return lsModel;
+
+        }
+
+        public List<Agendamento> GetListDiaHoraAgendaSemanal(DateTime data)
+        {
+
+            // The first clause ignores the repeat rule, so any event on that exact date and hour
+            // is included regardless of its repetition.
+            var lsModel = GetList().Where(c => c.Data.Date == data.Date && c.Hora.Hours == data.Hour ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirD && c.Data.Date <= data.Date && c.Hora.Hours == data.Hour||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirS && c.Hora.Hours == data.Hour && c.Data.ToString("ddd", TradutorModel.Current.Culture) == data.Date.ToString("ddd", TradutorModel.Current.Culture) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirM && c.Hora.Hours == data.Hour && c.Data.Day == data.Date.Day ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirA && c.Hora.Hours == data.Hour && DiaMesIgual(c.Data, data))
+                                         .OrderByDescending(a => a.Data).ThenBy(b => b.Hora).ToList();
+            return lsModel;
+
+        }
+
+        public List<Agendamento> GetListProximos7Dias()
+        {
+
+            // Window is today through seven days ahead inclusive, eight days in all. Daily rules
+            // are always included.
+            var lsModel = GetList().Where(c => (c.Data.Date >= DateTime.Now.Date && c.Data.Date <= DateTime.Now.Date.AddDays(7)) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirD ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirS && Proximos7DIasSemana(c.Data) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirM && Proximos7DIasMes(c.Data) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirA && Proximos7DIasAno(c.Data))
+                                          .OrderByDescending(a => a.Data).ThenBy(b => b.Hora).ToList();
+
+            return lsModel;
+
+        }
+
+        public List<Agendamento> GetListMes(DateTime data)
+        {
+
+            // Compares month only, not year, so single events from the same month of any year also
+            // appear.
+            var lsModel = GetList().Where(c => c.Data.Date.Month == data.Date.Month ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirD ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirS ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirM ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirA && c.Data.Date.Month == data.Date.Month)
+                                         .OrderByDescending(a => a.Data).ThenBy(b => b.Hora).ToList();
+            return lsModel;
+        }
+        
+
+        
+        public void Delete(Agendamento agenINF)
+        {
+
+            Conn.Delete(agenINF);
+
+        }
+
+        public void Update(Agendamento agenINF)
+        {
+
+            Conn.Update(agenINF);
+
+        }
+
+        public void DeleteAll()
+        {
+
+            Conn.DeleteAll<Agendamento>();
+
+        }
+
+        /// <summary>
+        /// Day and month only, year ignored; a 29 February event matches only in leap years.
+        /// </summary>
+        private bool DiaMesIgual(DateTime dataCarousel, DateTime dataAgenda)
+        {
+            return dataCarousel.Date.Day == dataAgenda.Date.Day && dataCarousel.Date.Month == dataAgenda.Date.Month;
+        }
+        private bool Proximos7DIasSemana(DateTime data)
+        {
+            // Checks offsets 0 to 7, the same eight-day window as the date range above.
+            for (int i = 0; i <=7; i++)
+            {
+                if (data.ToString("ddd", TradutorModel.Current.Culture) == DateTime.Now.Date.AddDays(i).ToString("ddd", TradutorModel.Current.Culture))
+                    return true;
+            }
+            return false;
+        }
+        private bool Proximos7DIasMes(DateTime data)
+        {
+            for (int i = 0; i <= 7; i++)
+            {
+                // Day-of-month comparison: an event on the 31st matches only when a month in the
+                // window has a 31st.
+                if ((data.Date.Day == DateTime.Now.Date.AddDays(i).Date.Day))
+                    return true;
+            }
+            return false;
+        }
+        private bool Proximos7DIasAno(DateTime data)
+        {
+            for (int i = 0; i <= 7; i++)
+            {
+                if ( DiaMesIgual(data, DateTime.Now.Date.AddDays(i)))
+                    return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Base.Renderer
+{
+    public class AdControlView : View
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Base.Renderer
+{
+    public class EntryTransparente : Entry
+    {
+        public EntryTransparente()
+        {
+        }
+    }
+}

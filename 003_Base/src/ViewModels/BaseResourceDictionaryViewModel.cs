@@ -1,0 +1,11 @@
+using Base.ViewModels.Base;
+
+namespace Base.ViewModels
+{
+    public class BaseResourceDictionaryViewModel : BaseViewModel
+    {
+        public BaseResourceDictionaryViewModel()
+        {
+        }
+    }
+}
