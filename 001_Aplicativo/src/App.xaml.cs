@@ -1,5 +1,6 @@
 using Aplicativo.Tradutor;
 using Base;
+using Base.BaseApp;
 using Base.Interfaces;
 using System.Globalization;
 using Xamarin.Forms;

@@ -1,5 +1,6 @@
 using Aplicativo.ViewModels;
 using Base;
+using Base.BaseApp;
 using Base.Interfaces;
 using Base.Models.Configuracao;
 using Base.Repository.Interfaces.Configuracao;
@@ -18,9 +19,9 @@ namespace Aplicativo
         private IConfiguracaoRepository _configuracaoRepository;
         private IUsuarioRepository _usuarioRepository;
 
-        string IConfiguracaoBase.App { get ; set ; }
-        string IConfiguracaoBase.DB { get ; set ; }
-        int IConfiguracaoBase.SecondsTimeoutApi { get ; set ; }
+        string IConfiguracaoBase.App { get ; set ; } = "Agenda";
+        string IConfiguracaoBase.DB { get ; set ; } = "Agenda.db3";
+        int IConfiguracaoBase.SecondsTimeoutApi { get ; set ; } = 30;
         public int quantidadeMostrarAnuncio { get ; set ; }
 
         public void RegisterTypes()

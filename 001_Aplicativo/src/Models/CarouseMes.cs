@@ -1,8 +1,6 @@
 using Xamarin.Forms;
 using Base.ViewModels.Base;
 using System;
-using Aplicativo.Login.Model;
-using Aplicativo.Login.Controller;
 
 namespace Aplicativo.Models
 {

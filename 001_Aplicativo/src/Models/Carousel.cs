@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using Aplicativo.Login.Model;
 using Base.ViewModels.Base;
 using System.Collections.ObjectModel;
 using SQLite;

@@ -1,9 +1,6 @@
 using Xamarin.Forms;
-using Aplicativo.Login.Model;
 using Aplicativo.Tradutor;
-using Aplicativo.Utils.Utils;
 using Aplicativo.Repository;
-using Aplicativo.Login.Controller;
 
 namespace Aplicativo.Models
 {

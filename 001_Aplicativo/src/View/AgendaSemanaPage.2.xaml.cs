@@ -59,7 +59,7 @@ namespace Aplicativo.View
 			carouselViewMes.SetValue(CarouselViewControl.OrientationProperty, CarouselViewOrientation.Horizontal);
 			carouselViewMes.SetBinding(CarouselViewControl.PositionProperty, new Binding("PosicaoMes"));
 			carouselViewMes.SetValue(Xamarin.Forms.View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
-			var templateMes = new TemplateMes();
+			var templateMes = new MesesTemplate();
 			var dataTemplateMes = new DataTemplate(templateMes.LoadDataTemplate);
 			templateMes.parentValues = new object[] { dataTemplateMes, carouselViewMes, gridFundo, this };
 			templateMes.root = this;
@@ -85,7 +85,7 @@ namespace Aplicativo.View
 
 			var gridBotao = new Grid();
 			gridBotao.SetValue(Grid.RowProperty, 1);
-			gridBotao.SetValue(Layout.PaddingProperty, new Thickness(0.0, 0.0, 15.0, 15.0));
+			gridBotao.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0.0, 0.0, 15.0, 15.0));
 			gridBotao.SetValue(Xamarin.Forms.View.HorizontalOptionsProperty, LayoutOptions.End);
 			gridBotao.SetValue(Xamarin.Forms.View.VerticalOptionsProperty, LayoutOptions.End);
 			var linhaBotao = new RowDefinition();

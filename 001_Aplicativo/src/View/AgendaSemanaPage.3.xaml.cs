@@ -1,9 +1,7 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace Aplicativo.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AgendaSemanaPage : ContentPage
     {
         [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]

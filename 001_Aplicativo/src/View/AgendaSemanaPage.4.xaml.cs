@@ -7,6 +7,9 @@ namespace Aplicativo.View
     {
         private sealed partial class MesesTemplate
         {
+            internal object[] parentValues;
+            internal AgendaSemanaPage root;
+
             /// <summary>
             /// Builds the month row: one star-sized row, with spacing zero so the buttons touch.
             /// </summary>

@@ -1,23 +1,25 @@
 using Aplicativo.Tradutor;
-using Base.Util;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace Aplicativo.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AgendaSemanaPage : ContentPage
     {
-        #region Construtores
-
-        public AgendaSemanaPage()
-        {
-            InitializeComponent();
-        }
-
-        #endregion
-
         #region Templates
+
+        /// <summary>
+        /// The week pages' template: it loads the week grid that CriarTemplateSemana builds.
+        /// </summary>
+        private sealed class TemplateDias
+        {
+            internal object[] parentValues;
+            internal AgendaSemanaPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CriarTemplateSemana();
+            }
+        }
 
         private static readonly string[] DiasSemana = { "Dom", "Seg", "Ter", "Qua", "Qui", "Sex", "Sab" };
 
@@ -98,7 +100,7 @@ namespace Aplicativo.View
             lista.SetBinding(ListView.RefreshCommandProperty, "RefreshCommand");
             lista.RefreshControlColor = (Color)BuscarRecurso("CorPrincipal");
             lista.Header = CriarAnuncio("IsVisibleAnuncioHeader");
-            lista.ItemTemplate = new DataTemplate(CriarTemplateItemAgenda);
+            lista.ItemTemplate = new DataTemplate(CriarCelulaHorario);
             lista.Footer = CriarAnuncio("IsVisibleAnuncioFooter");
             grade.Children.Add(lista);
 

@@ -378,17 +378,17 @@ namespace Aplicativo.ViewModels
                 int Id = agendamento.Id;
                 // An unknown repetition falls back to a one-time notification.
                 if (agendamento.RepeticoesEnum == RepetirEnum.EventoU)
-                    tipoNotificacao = TipoNotificacao.EventoU;
+                    tipoNotificacao = TipoNotificacao.Normal;
                 else if (agendamento.RepeticoesEnum == RepetirEnum.RepetirD)
-                    tipoNotificacao = TipoNotificacao.RepetirD;
+                    tipoNotificacao = TipoNotificacao.Repetir;
                 else if (agendamento.RepeticoesEnum == RepetirEnum.RepetirS)
-                    tipoNotificacao = TipoNotificacao.RepetirS;
+                    tipoNotificacao = TipoNotificacao.RepetirSemanalmente;
                 else if (agendamento.RepeticoesEnum == RepetirEnum.RepetirM)
-                    tipoNotificacao = TipoNotificacao.RepetirM;
+                    tipoNotificacao = TipoNotificacao.RepetirMensalmente;
                 else if (agendamento.RepeticoesEnum == RepetirEnum.RepetirA)
-                    tipoNotificacao = TipoNotificacao.RepetirA;
+                    tipoNotificacao = TipoNotificacao.RepetirAnualmente;
                 else
-                    tipoNotificacao = TipoNotificacao.EventoU;
+                    tipoNotificacao = TipoNotificacao.Normal;
                 if (agendamento.MinAntesNotificao == 0)
                 {
                     mensagem = $"{TradutorModel.Current.HoraDe} {agendamento.Titulo}.";

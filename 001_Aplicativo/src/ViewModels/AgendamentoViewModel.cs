@@ -5,7 +5,6 @@ using Base.Interfaces;
 using System.Collections.ObjectModel;
 using Aplicativo.Models;
 using Xamarin.Forms;
-using Aplicativo.Resources;
 using Base.ViewModels.Base;
 using System.Threading.Tasks;
 using Aplicativo.Repository;

@@ -3,6 +3,7 @@ using Aplicativo.Login.Services.Interfaces;
 using Aplicativo.Login.Tradutor;
 using Base.BaseApp;
 using Base.Helpers;
+using Base.Interfaces;
 using Base.ViewModels.Base;
 using Base.ViewModels.Base.Interfaces;
 using Xamarin.Forms;
