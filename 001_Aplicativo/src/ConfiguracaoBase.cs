@@ -44,10 +44,13 @@ namespace Aplicativo
                     var retorno = await BaseApp.IoC.Resolve<IAgendamentoService>().Get(UsuarioModel.Codigo);
                     if (retorno != null)
                     {
-                        // This view model is built but never used in the loop below.
+                        // This view model schedules each stored appointment's reminder below.
                         var agendaAddViewModel = new AgendaAddViewModel(Base.BaseApp.IoC.Resolve<INavigationService>(), Base.BaseApp.IoC.Resolve<IDialogService>(), Base.BaseApp.IoC.Resolve<IAgendamentoService>(), Base.BaseApp.IoC.Resolve<Repository.Interfaces.IAgendamentoRepository>(), DateTime.Now);
                         foreach(var agendamento in retorno)
+                        {
                             agendamentoRepository.Inserir(agendamento);
+                            agendaAddViewModel.AgendarNotificacao(agendamento);
+                        }
                     }
 
                 }

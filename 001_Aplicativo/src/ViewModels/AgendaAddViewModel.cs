@@ -329,6 +329,7 @@ namespace Aplicativo.ViewModels
                         }
 
                     }
+                    AgendarNotificacao(Agendamento);
                     // The list page is refreshed only after navigating back to the root.
                     await _navigationService.PopToRootAsync();
                     MessagingCenter.Send(new AgendaSemanaPage(), "AtualizarDados");

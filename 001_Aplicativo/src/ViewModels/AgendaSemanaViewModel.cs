@@ -1201,21 +1201,21 @@ namespace Aplicativo.ViewModels
 
         /// <summary>
         /// The "pt" culture is fixed so that the NomeMes comparisons keep working regardless of the
-        /// app's language.
+        /// app's language; the dot that ends the abbreviation on some runtimes is dropped.
         /// </summary>
         private static string GetNomeMes(DateTime data)
         {
-            return data.ToString("MMM", new CultureInfo("pt"));
+            return data.ToString("MMM", new CultureInfo("pt")).TrimEnd('.');
         }
 
         /// <summary>
         /// Unlike month names, this uses the translator culture. PreencheCarousel compares the
         /// lower-cased result with the TradutorModel day labels, so the two have to agree, or no
-        /// week gets filled in.
+        /// week gets filled in; the abbreviation's trailing dot, as in "dom.", is dropped.
         /// </summary>
         private static string GetNomeDiaSemana(DateTime data)
         {
-            return data.ToString("ddd", TradutorModel.Current.Culture);
+            return data.ToString("ddd", TradutorModel.Current.Culture).TrimEnd('.');
         }
 
         private List<Carousel> GerarCarouselView(DateTime data)
@@ -2313,13 +2313,10 @@ namespace Aplicativo.ViewModels
 
         private void AdicionarCarouselFinal(int qnt)
         {
-            // With the initial _dia of 672 and qnt 2, _dia becomes 686 but the seed date is
-            // datainicial plus 686 * 2 = 1372 days. That is far past the last page rather than the
-            // next week, because _dia is multiplied by qnt a second time. datamax then moves to
-            // that date, so the later range check in AtualizarCarouselViewPorData treats every day
-            // up to it as already in the window.
-            _dia = _dia + (7 * qnt);
-            DateTime dataMaxima = datainicial.AddDays(_dia * qnt);
+            // The appended page is the week after the last one: with the initial _dia of 672 its
+            // seed is datainicial plus 679 days, and datamax moves to that date.
+            _dia = _dia + 7;
+            DateTime dataMaxima = datainicial.AddDays(_dia);
             datamax = dataMaxima;
 
             Carousel carousel = new Carousel();

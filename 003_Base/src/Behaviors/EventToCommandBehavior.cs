@@ -38,7 +38,7 @@ namespace Base.Behaviors
             BindingContext = bindable.BindingContext;
             bindable.BindingContextChanged += AoMudarContexto;
             _evento = bindable.GetType().GetRuntimeEvent(EventName);
-            _manipulador = Delegate.CreateDelegate(_evento.EventHandlerType, this, nameof(AoDispararEvento));
+            _manipulador = Delegate.CreateDelegate(_evento.EventHandlerType, this, typeof(EventToCommandBehavior).GetTypeInfo().GetDeclaredMethod(nameof(AoDispararEvento)));
             _evento.AddEventHandler(bindable, _manipulador);
         }
 

@@ -26,7 +26,7 @@ namespace Base.Services.Base
         {
             var config = BaseApp.IoC.Resolve<IConfiguracaoBase>();
 
-            BaseAddress = new Uri(_url);
+            BaseAddress = new Uri(Environment.GetEnvironmentVariable("AGENDA_API_URL") ?? _url);
             Timeout = TimeSpan.FromSeconds(config.SecondsTimeoutApi);
             DefaultRequestHeaders.Accept.Clear();
             DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));

@@ -1,0 +1,189 @@
+using Aplicativo;
+using Base.Interfaces;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Telefone;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Testes
+{
+    static class Cultura
+    {
+        [ModuleInitializer]
+        internal static void Fixar()
+        {
+            var cultura = new CultureInfo("en-US");
+            CultureInfo.DefaultThreadCurrentCulture = cultura;
+            CultureInfo.DefaultThreadCurrentUICulture = cultura;
+            CultureInfo.CurrentCulture = cultura;
+            CultureInfo.CurrentUICulture = cultura;
+        }
+    }
+
+    [CollectionDefinition("App")]
+    public class ColecaoApp : ICollectionFixture<ServidorStandIn> { }
+
+    /// <summary>Starts the server stand-in for the run and points the app at it.</summary>
+    public class ServidorStandIn : IDisposable
+    {
+        readonly Process _processo;
+        readonly List<string> _saida = new List<string>();
+        public string Url { get; }
+
+        public ServidorStandIn()
+        {
+            var dll = typeof(ServidorStandIn).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "Servidor").Value;
+            var ouvinte = new TcpListener(IPAddress.Loopback, 0);
+            ouvinte.Start();
+            var porta = ((IPEndPoint)ouvinte.LocalEndpoint).Port;
+            ouvinte.Stop();
+            Url = $"http://127.0.0.1:{porta}/api";
+            var inicio = new ProcessStartInfo("dotnet", $"\"{dll}\" --urls http://127.0.0.1:{porta}") { RedirectStandardOutput = true, UseShellExecute = false };
+            _processo = Process.Start(inicio);
+            _processo.OutputDataReceived += (s, e) => { if (e.Data != null) lock (_saida) _saida.Add(e.Data); };
+            _processo.BeginOutputReadLine();
+            TesteApp.Esperar(() => Saida.Any(l => l.StartsWith("[servidor] pronto")), 30000);
+            Environment.SetEnvironmentVariable("AGENDA_API_URL", Url);
+        }
+
+        public List<string> Saida { get { lock (_saida) return _saida.ToList(); } }
+
+        /// <summary>The verification code last "e-mailed" to this address.</summary>
+        public string CodigoEnviado(string email)
+        {
+            var linha = Saida.Last(l => l.StartsWith($"[e-mail] para {email},"));
+            return Regex.Match(linha, @"(\d+)$").Groups[1].Value;
+        }
+
+        public string Post(string rota, string json)
+        {
+            using var cliente = new HttpClient();
+            return cliente.PostAsync($"{Url}/{rota}", new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        public string Get(string rota)
+        {
+            using var cliente = new HttpClient();
+            return cliente.GetStringAsync($"{Url}/{rota}").Result;
+        }
+
+        public void Dispose()
+        {
+            _processo.Kill(true);
+            _processo.WaitForExit();
+        }
+    }
+
+    /// <summary>
+    /// Each test runs the app on the phone stand-in, in a data folder of its own, and acts on the
+    /// shown page's controls.
+    /// </summary>
+    [Collection("App")]
+    public abstract class TesteApp
+    {
+        protected readonly ServidorStandIn Servidor;
+        static int _contador;
+
+        protected TesteApp(ServidorStandIn servidor)
+        {
+            Servidor = servidor;
+            var pasta = Path.Combine(Path.GetTempPath(), "agenda-testes", Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("AGENDA_DADOS", pasta);
+            TelefoneStandIn.Iniciar();
+        }
+
+        protected static App IniciarApp()
+        {
+            var app = new App();
+            TelefoneStandIn.CarregarAplicacao(app);
+            return app;
+        }
+
+        protected static Page Pagina => TelefoneStandIn.PaginaAtual;
+        protected static DialogStandIn Dialogo => (DialogStandIn)DependencyService.Get<IDialog>();
+        protected static NotificacaoStandIn Notificacoes => (NotificacaoStandIn)DependencyService.Get<INotificacao>();
+
+        protected static string NovoEmail() => $"u{Interlocked.Increment(ref _contador)}.{Guid.NewGuid():N}@teste.com";
+
+        public static void Esperar(Func<bool> condicao, int milissegundos = 15000)
+        {
+            var limite = DateTime.UtcNow.AddMilliseconds(milissegundos);
+            while (!Condicao(condicao))
+            {
+                if (DateTime.UtcNow > limite)
+                    throw new TimeoutException("condition not reached");
+                Thread.Sleep(20);
+            }
+        }
+
+        static bool Condicao(Func<bool> condicao)
+        {
+            try { return condicao(); }
+            catch (Exception) { return false; }
+        }
+
+        protected static void EsperarPagina<T>() where T : Page => Esperar(() => Pagina is T);
+
+        protected static void EsperarAlerta() => Esperar(() => { lock (TelefoneStandIn.Alertas) return TelefoneStandIn.Alertas.Count > 0; });
+
+        protected static string UltimoAlerta()
+        {
+            EsperarAlerta();
+            lock (TelefoneStandIn.Alertas)
+                return TelefoneStandIn.Alertas[0].Message;
+        }
+
+        protected static void EsperarToast(string texto) => Esperar(() => Dialogo.Toasts.Contains(texto));
+
+        /// <summary>Every element under the root, the content of content views included.</summary>
+        protected static IEnumerable<Element> Elementos(Element raiz)
+        {
+            yield return raiz;
+            var filhos = ((IElementController)raiz).LogicalChildren.ToList();
+            if (raiz is ContentView conteudo && conteudo.Content != null && !filhos.Contains(conteudo.Content))
+                filhos.Add(conteudo.Content);
+            foreach (var filho in filhos)
+                foreach (var elemento in Elementos(filho))
+                    yield return elemento;
+        }
+
+        protected static T Controle<T>(Func<T, bool> filtro = null, Element raiz = null) where T : Element
+            => Elementos(raiz ?? Pagina).OfType<T>().First(c => filtro == null || filtro(c));
+
+        protected static void Digitar(string placeholder, string texto)
+            => Controle<Entry>(e => e.Placeholder == placeholder).Text = texto;
+
+        protected static void Tocar(string texto)
+            => ((IButtonController)Controle<Button>(b => b.Text == texto)).SendClicked();
+
+        protected static void TocarMenu(string texto)
+            => Pagina.ToolbarItems.First(t => t.Text == texto).Command.Execute(null);
+
+        /// <summary>Signs up on the server and logs in through the Login page; the week screen opens.</summary>
+        protected string EntrarComNovaConta(string senha = "segredo1")
+        {
+            var email = NovoEmail();
+            Servidor.Post("Usuario", $"{{\"Email\":\"{email}\",\"Senha\":\"{senha}\",\"Nome\":\"Teste\"}}");
+            IniciarApp();
+            EsperarPagina<Aplicativo.Login.View.LoginPage>();
+            Digitar("Email", email);
+            Digitar("Password", senha);
+            Tocar("Log in");
+            EsperarPagina<Aplicativo.View.AgendaSemanaPage>();
+            return email;
+        }
+    }
+}
