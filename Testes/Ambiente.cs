@@ -161,7 +161,15 @@ namespace Testes
         }
 
         protected static T Controle<T>(Func<T, bool> filtro = null, Element raiz = null) where T : Element
-            => Elementos(raiz ?? Pagina).OfType<T>().First(c => filtro == null || filtro(c));
+            => Elementos(raiz ?? Pagina).OfType<T>().First(c => Visivel(c) && (filtro == null || filtro(c)));
+
+        static bool Visivel(Element elemento)
+        {
+            for (; elemento != null; elemento = elemento.Parent)
+                if (elemento is VisualElement visual && !visual.IsVisible)
+                    return false;
+            return true;
+        }
 
         protected static void Digitar(string placeholder, string texto)
             => Controle<Entry>(e => e.Placeholder == placeholder).Text = texto;
@@ -172,11 +180,15 @@ namespace Testes
         protected static void TocarMenu(string texto)
             => Pagina.ToolbarItems.First(t => t.Text == texto).Command.Execute(null);
 
-        /// <summary>Signs up on the server and logs in through the Login page; the week screen opens.</summary>
+        /// <summary>An account made on the server, as another phone would; answers its Codigo.</summary>
+        protected int CriarConta(string email, string senha)
+            => int.Parse(Servidor.Post("Usuario", $"{{\"Email\":\"{email}\",\"Senha\":\"{senha}\",\"Nome\":\"Teste\"}}"));
+
+        /// <summary>Logs in through the Login page with a new account; the week screen opens.</summary>
         protected string EntrarComNovaConta(string senha = "segredo1")
         {
             var email = NovoEmail();
-            Servidor.Post("Usuario", $"{{\"Email\":\"{email}\",\"Senha\":\"{senha}\",\"Nome\":\"Teste\"}}");
+            CriarConta(email, senha);
             IniciarApp();
             EsperarPagina<Aplicativo.Login.View.LoginPage>();
             Digitar("Email", email);
