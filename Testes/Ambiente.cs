@@ -17,6 +17,7 @@ using System.Threading;
 using Telefone;
 using Xamarin.Forms;
 using Xunit;
+using Aplicativo.Models.Enums;
 
 namespace Testes
 {
@@ -197,5 +198,59 @@ namespace Testes
             EsperarPagina<Aplicativo.View.AgendaSemanaPage>();
             return email;
         }
+    }
+}
+
+namespace Testes
+{
+    using Aplicativo.Models;
+    using Aplicativo.ViewModels;
+    using CarouselView.FormsPlugin.Abstractions;
+
+    /// <summary>Tests on the week screen: its carousels, the shown week and its hour × day cells.</summary>
+    public abstract class TesteSemana : TesteApp
+    {
+        protected TesteSemana(ServidorStandIn servidor) : base(servidor) { }
+
+        private protected static AgendaSemanaViewModel Semana => (AgendaSemanaViewModel)Pagina.BindingContext;
+        protected static CarouselViewControl CarrosselMeses => Elementos(Pagina).OfType<CarouselViewControl>().ElementAt(0);
+        protected static CarouselViewControl CarrosselDias => Elementos(Pagina).OfType<CarouselViewControl>().ElementAt(1);
+        private protected static Carousel SemanaMostrada => (Carousel)CarrosselDias.ItemAtual;
+        protected static ListView Lista => Elementos(CarrosselDias.Content).OfType<ListView>().First();
+
+        /// <summary>Skips the login (a local user) and waits for the week screen to load.</summary>
+        protected static void AbrirSemana()
+        {
+            IniciarApp();
+            Tocar("Jump");
+            EsperarSemanaCarregada();
+        }
+
+        protected static void EsperarSemanaCarregada()
+        {
+            EsperarPagina<Aplicativo.View.AgendaSemanaPage>();
+            Esperar(() => Semana.CarouselView.Count >= 97 && SemanaMostrada.Atualizado && SemanaMostrada.IsVisibleAnuncioHeader && Lista.ItemsSource == SemanaMostrada.lstAgenda);
+        }
+
+        /// <summary>Waits for a move in time to end: the shown week holds the day, is loaded, and shows its ads.</summary>
+        protected static void EsperarSemanaCom(DateTime dia)
+            => Esperar(() => SemanaMostrada.Dia1.Date <= dia.Date && dia.Date <= SemanaMostrada.Dia7.Date && SemanaMostrada.Atualizado && SemanaMostrada.IsVisibleAnuncioHeader && Lista.ItemsSource == SemanaMostrada.lstAgenda);
+
+        /// <summary>The shown week's row for the hour, as the list's renderer makes it.</summary>
+        protected static Grid Linha(int hora) => (Grid)((ViewCell)((ITemplatedItemsView<Cell>)Lista).TemplatedItems[hora]).View;
+
+        /// <summary>The cell of the hour and the day column (1 Sunday to 7 Saturday).</summary>
+        protected static BoxView Celula(int hora, int coluna) => Linha(hora).Children.OfType<BoxView>().ElementAt(coluna - 1);
+
+        protected static string TituloCelula(int hora, int coluna) => Linha(hora).Children.OfType<Label>().ElementAt(coluna).Text;
+
+        protected static void TocarCelula(int hora, int coluna)
+        {
+            var celula = Celula(hora, coluna);
+            ((TapGestureRecognizer)celula.GestureRecognizers[0]).SendTapped(celula);
+        }
+
+        private protected static Agendamento Agendamento(string titulo, DateTime data, RepetirEnum repetir = RepetirEnum.EventoU)
+            => new Agendamento { Titulo = titulo, Data = data, Hora = data.TimeOfDay, Repeticoes = ((int)repetir).ToString(), Situacao = "ATIVO", Azul = true };
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for CarouselView.FormsPlugin (not served by the registry): a view that shows the item at
-// Position through ItemTemplate and runs PositionSelectedCommand when Position changes, as a swipe does.
+// Position through ItemTemplate; a swipe (Deslizar) changes Position and runs PositionSelectedCommand.
 using System.Collections;
 using System.Linq;
 using System.Windows.Input;
@@ -16,9 +16,10 @@ namespace CarouselView.FormsPlugin.Abstractions
     public class CarouselViewControl : ContentView
     {
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(CarouselViewControl), null, propertyChanged: (b, o, n) => ((CarouselViewControl)b).MostrarItem());
-        public static readonly BindableProperty PositionProperty = BindableProperty.Create(nameof(Position), typeof(int), typeof(CarouselViewControl), 0, BindingMode.TwoWay, propertyChanged: (b, o, n) => ((CarouselViewControl)b).PosicaoAlterada());
+        public static readonly BindableProperty PositionProperty = BindableProperty.Create(nameof(Position), typeof(int), typeof(CarouselViewControl), 0, BindingMode.TwoWay, propertyChanged: (b, o, n) => ((CarouselViewControl)b).MostrarItem());
         public static readonly BindableProperty OrientationProperty = BindableProperty.Create(nameof(Orientation), typeof(CarouselViewOrientation), typeof(CarouselViewControl), CarouselViewOrientation.Horizontal);
-        public static readonly BindableProperty PositionSelectedCommandProperty = BindableProperty.Create(nameof(PositionSelectedCommand), typeof(ICommand), typeof(CarouselViewControl));
+        // As a renderer does when it first shows the carousel, the position shown is selected once the command is there.
+        public static readonly BindableProperty PositionSelectedCommandProperty = BindableProperty.Create(nameof(PositionSelectedCommand), typeof(ICommand), typeof(CarouselViewControl), propertyChanged: (b, o, n) => ((CarouselViewControl)b).PosicaoSelecionada());
         public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(CarouselViewControl), null, propertyChanged: (b, o, n) => ((CarouselViewControl)b).MostrarItem());
 
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
@@ -30,10 +31,16 @@ namespace CarouselView.FormsPlugin.Abstractions
         /// <summary>The item shown now, or null.</summary>
         public object ItemAtual => ItemsSource?.Cast<object>().ElementAtOrDefault(Position);
 
-        void PosicaoAlterada()
+        /// <summary>A swipe to the page at posicao: it is shown, then the position is selected.</summary>
+        public void Deslizar(int posicao)
         {
-            MostrarItem();
-            if (PositionSelectedCommand?.CanExecute(null) == true)
+            Position = posicao;
+            PosicaoSelecionada();
+        }
+
+        void PosicaoSelecionada()
+        {
+            if (ItemAtual != null && PositionSelectedCommand?.CanExecute(null) == true)
                 PositionSelectedCommand.Execute(null);
         }
 
