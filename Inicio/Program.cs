@@ -6,5 +6,9 @@ using Telefone;
 TelefoneStandIn.Iniciar();
 var app = new Aplicativo.App();
 TelefoneStandIn.CarregarAplicacao(app);
-Thread.Sleep(1000);
+for (int i = 0; i < 50; i++)
+{
+    TelefoneStandIn.ProcessarFila();
+    Thread.Sleep(20);
+}
 Console.Write(TelefoneStandIn.DescreverTela(TelefoneStandIn.PaginaAtual));

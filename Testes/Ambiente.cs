@@ -108,6 +108,7 @@ namespace Testes
 
         protected static App IniciarApp()
         {
+            TelefoneStandIn.ThreadPrincipal();
             var app = new App();
             TelefoneStandIn.CarregarAplicacao(app);
             return app;
@@ -132,6 +133,7 @@ namespace Testes
 
         static bool Condicao(Func<bool> condicao)
         {
+            TelefoneStandIn.ProcessarFila();
             try { return condicao(); }
             catch (Exception) { return false; }
         }

@@ -140,6 +140,7 @@ api.MapPost("Device", (JsonObject device) =>
 {
     lock (trava)
     {
+        Console.WriteLine($"[device] {Numero(device, "Codigo")} {Texto(device, "Situacao")} {Texto(device, "Token")}");
         var existente = devices.FirstOrDefault(d => Numero(device, "Codigo") > 0 && Numero(d, "Codigo") == Numero(device, "Codigo"));
         if (existente == null)
         {

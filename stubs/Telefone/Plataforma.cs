@@ -1,6 +1,7 @@
 // Stand-in for the phone's Xamarin.Forms platform: Device.PlatformServices, system resources,
 // the renderer's part in showing pages (appearing, alerts) and the app's data folder.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -28,6 +29,30 @@ namespace Telefone
             }
         }
 
+        internal static readonly ConcurrentQueue<Action> FilaPrincipal = new ConcurrentQueue<Action>();
+
+        /// <summary>
+        /// The main thread's loop: the thread that drives the app runs, when it waits, what was
+        /// queued for it with Device.BeginInvokeOnMainThread.
+        /// </summary>
+        public static void ProcessarFila()
+        {
+            while (FilaPrincipal.TryDequeue(out var acao))
+                acao();
+        }
+
+        /// <summary>
+        /// Makes the calling thread the main thread: what awaits there goes on there, through the
+        /// queue, as on the phone's UI thread.
+        /// </summary>
+        public static void ThreadPrincipal() => SynchronizationContext.SetSynchronizationContext(new ContextoPrincipal());
+
+        class ContextoPrincipal : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => FilaPrincipal.Enqueue(() => d(state));
+            public override SynchronizationContext CreateCopy() => this;
+        }
+
         /// <summary>Alerts shown and not yet answered, oldest first.</summary>
         public static List<AlertArguments> Alertas { get; } = new List<AlertArguments>();
         public static List<Uri> EnderecosAbertos { get; } = new List<Uri>();
@@ -35,6 +60,7 @@ namespace Telefone
 
         public static void Iniciar()
         {
+            ThreadPrincipal();
             Device.PlatformServices = new PlataformaStandIn();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, RecursosStandIn>();
@@ -152,7 +178,8 @@ namespace Telefone
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
         public string RuntimePlatform => Device.Android;
 
-        public void BeginInvokeOnMainThread(Action action) => action();
+        /// <summary>As on the phone, the action is queued for the main thread, to run after its current work.</summary>
+        public void BeginInvokeOnMainThread(Action action) => TelefoneStandIn.FilaPrincipal.Enqueue(action);
 
         public Ticker CreateTicker() => new TickerStandIn();
 

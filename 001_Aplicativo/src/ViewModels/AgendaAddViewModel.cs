@@ -280,11 +280,11 @@ namespace Aplicativo.ViewModels
                     }
                     else
                     {
-                        // This expects the minute value to start at character 12 of the picker
-                        // text and to be at most two characters long; Trim removes the trailing
-                        // space left by one-digit values such as 5. It throws if the text is
-                        // shorter or not numeric, and the catch below shows that message.
-                        Agendamento.MinAntesNotificao = Convert.ToInt32(itemTempo.Substring(12, 2).Trim());
+                        // The minute value follows the notification title and a space, and is at
+                        // most two characters long; Trim removes the trailing space left by
+                        // one-digit values such as 5. It throws if the text is shorter or not
+                        // numeric, and the catch below shows that message.
+                        Agendamento.MinAntesNotificao = Convert.ToInt32(itemTempo.Substring(TradutorModel.Current.TituloNotificacao.Length + 1, 2).Trim());
                     }
 
                     Agendamento.IsVisivel = false;
