@@ -104,6 +104,7 @@ namespace Testes
             var pasta = Path.Combine(Path.GetTempPath(), "agenda-testes", Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("AGENDA_DADOS", pasta);
             TelefoneStandIn.Iniciar();
+            Plugin.InAppBilling.LojaStandIn.ConfigurarParaTeste(new Plugin.InAppBilling.Abstractions.InAppBillingProduct[0], false);
         }
 
         protected static App IniciarApp()
@@ -136,6 +137,13 @@ namespace Testes
             TelefoneStandIn.ProcessarFila();
             try { return condicao(); }
             catch (Exception) { return false; }
+        }
+
+        /// <summary>Waits for a task as the main thread does: running its queue meanwhile.</summary>
+        protected static void Aguardar(System.Threading.Tasks.Task tarefa)
+        {
+            Esperar(() => tarefa.IsCompleted);
+            tarefa.GetAwaiter().GetResult();
         }
 
         protected static void EsperarPagina<T>() where T : Page => Esperar(() => Pagina is T);

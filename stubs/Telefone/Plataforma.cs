@@ -37,7 +37,8 @@ namespace Telefone
         /// </summary>
         public static void ProcessarFila()
         {
-            while (FilaPrincipal.TryDequeue(out var acao))
+            IdThreadPrincipal = Environment.CurrentManagedThreadId;
+            for (var pendentes = FilaPrincipal.Count; pendentes > 0 && FilaPrincipal.TryDequeue(out var acao); pendentes--)
                 acao();
         }
 
@@ -45,7 +46,13 @@ namespace Telefone
         /// Makes the calling thread the main thread: what awaits there goes on there, through the
         /// queue, as on the phone's UI thread.
         /// </summary>
-        public static void ThreadPrincipal() => SynchronizationContext.SetSynchronizationContext(new ContextoPrincipal());
+        public static void ThreadPrincipal()
+        {
+            IdThreadPrincipal = Environment.CurrentManagedThreadId;
+            SynchronizationContext.SetSynchronizationContext(new ContextoPrincipal());
+        }
+
+        internal static int IdThreadPrincipal;
 
         class ContextoPrincipal : SynchronizationContext
         {
@@ -61,6 +68,7 @@ namespace Telefone
         public static void Iniciar()
         {
             ThreadPrincipal();
+            FilaPrincipal.Clear();
             Device.PlatformServices = new PlataformaStandIn();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, RecursosStandIn>();
@@ -174,7 +182,8 @@ namespace Telefone
 
     class PlataformaStandIn : IPlatformServices
     {
-        public bool IsInvokeRequired => false;
+        /// <summary>Off the main thread, Xamarin.Forms queues binding updates for it, as on the phone.</summary>
+        public bool IsInvokeRequired => Environment.CurrentManagedThreadId != TelefoneStandIn.IdThreadPrincipal;
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
         public string RuntimePlatform => Device.Android;
 
