@@ -74,21 +74,30 @@ namespace Testes
             Assert.Equal(Color.FromHex(Cores.Current.CorVerde), Celula(14, 5).BackgroundColor);
         }
 
-        /// <summary>Opens the list in filter mode and waits for its first load, today's.</summary>
+        /// <summary>
+        /// Opens the list in filter mode and waits for its two first loads, today's: the view
+        /// model's and the one its filter picker starts when bound.
+        /// </summary>
         void AbrirEventos()
         {
             TocarMenu(T.Current.Eventos);
             EsperarPagina<AgendamentoPage>();
-            var inicial = ListaVM.lstAgendamento;
-            Esperar(() => ListaVM.lstAgendamento != inicial);
+            EsperarCargas(2, () => { });
         }
 
         /// <summary>Picks a filter and waits for the list it loads.</summary>
-        static void Filtrar(string filtro)
+        static void Filtrar(string filtro) => EsperarCargas(1, () => Controle<Picker>().SelectedItem = filtro);
+
+        /// <summary>Runs the action and waits for that many new lists.</summary>
+        static void EsperarCargas(int quantas, Action acao)
         {
-            var anterior = ListaVM.lstAgendamento;
-            Controle<Picker>().SelectedItem = filtro;
-            Esperar(() => ListaVM.lstAgendamento != anterior);
+            var lista = ListaVM;
+            var cargas = 0;
+            System.ComponentModel.PropertyChangedEventHandler contar = (s, e) => { if (e.PropertyName == nameof(lista.lstAgendamento)) cargas++; };
+            lista.PropertyChanged += contar;
+            acao();
+            Esperar(() => cargas == quantas);
+            lista.PropertyChanged -= contar;
         }
 
         [Fact]
@@ -130,6 +139,7 @@ namespace Testes
 
             AbrirEventos();
             Assert.True(ListaVM.IsVisible);
+            Esperar(() => Pagina.ToolbarItems.Count == 0);
             var filtros = new Dictionary<string, string[]>
             {
                 [T.Current.Ontem] = Esperados(d => d.Date == hoje.Date.AddDays(-1)),

@@ -116,6 +116,7 @@ namespace Testes
             var lista = (AgendamentoViewModel)Pagina.BindingContext;
             Esperar(() => lista.lstAgendamento.Count == 2);
             Assert.Equal(new[] { "almoco", "reuniao" }, lista.lstAgendamento.Select(a => a.Titulo).OrderBy(t => t));
+            Assert.Single(Pagina.ToolbarItems);
         }
 
         [Fact]
