@@ -147,6 +147,13 @@ namespace Testes
             var escolhida = DateTime.Today.AddDays(60);
             seletor.Date = escolhida;
             EsperarSemanaCom(escolhida);
+
+            var ultima = Semana.CarouselView.Last();
+            var fimDaJanela = ultima.Dia1.AddDays((int)DateTime.Today.DayOfWeek).Date;
+            seletor.Date = fimDaJanela;
+            EsperarSemanaCom(fimDaJanela);
+            Assert.Equal(98, Semana.CarouselView.Count);
+            Assert.Equal(ultima.Dia1.AddDays(7).Date, Semana.CarouselView.Last().Dia1.Date);
         }
     }
 }
