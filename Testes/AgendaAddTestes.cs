@@ -17,8 +17,6 @@ namespace Testes
     {
         public AgendaAddTestes(ServidorStandIn servidor) : base(servidor) { }
 
-        static IAgendamentoRepository Repositorio => IoC.Resolve<IAgendamentoRepository>();
-
         static AgendaAddViewModel Formulario(Agendamento agendamento = null)
             => new AgendaAddViewModel(IoC.Resolve<INavigationService>(), IoC.Resolve<IDialogService>(), IoC.Resolve<IAgendamentoService>(), Repositorio, DateTime.Today.AddDays(1).AddHours(9), agendamento);
 

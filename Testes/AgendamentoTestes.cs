@@ -19,7 +19,6 @@ namespace Testes
     {
         public AgendamentoTestes(ServidorStandIn servidor) : base(servidor) { }
 
-        static IAgendamentoRepository Repositorio => IoC.Resolve<IAgendamentoRepository>();
         static int CodigoUsuario => IoC.Resolve<IConfiguracaoBase>().UsuarioModel.Codigo;
 
         string AgendamentosNoServidor(int codigoUsuario) => Servidor.Get($"Agendamento/{codigoUsuario}");

@@ -226,6 +226,8 @@ namespace Testes
         protected static CarouselViewControl CarrosselMeses => Elementos(Pagina).OfType<CarouselViewControl>().ElementAt(0);
         protected static CarouselViewControl CarrosselDias => Elementos(Pagina).OfType<CarouselViewControl>().ElementAt(1);
         private protected static Carousel SemanaMostrada => (Carousel)CarrosselDias.ItemAtual;
+        /// <summary>The app's local store of appointments.</summary>
+        protected static Aplicativo.Repository.Interfaces.IAgendamentoRepository Repositorio => Base.BaseApp.IoC.Resolve<Aplicativo.Repository.Interfaces.IAgendamentoRepository>();
         protected static ListView Lista => Elementos(CarrosselDias.Content).OfType<ListView>().First();
 
         /// <summary>Skips the login (a local user) and waits for the week screen to load.</summary>

@@ -38,7 +38,7 @@ namespace Testes
             IniciarApp();
 
             Assert.False(IoC.Resolve<IConfiguracaoBase>().ConfiguracaoModel.MostrarAnuncio);
-            Assert.False(Assert.Single(new[] { Configuracao.FirstOrDefault() }).MostrarAnuncio);
+            Assert.False(Configuracao.FirstOrDefault().MostrarAnuncio);
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace Testes
     {
         public RepositorioTestes(ServidorStandIn servidor) : base(servidor) { }
 
-        AgendamentoRepository Repositorio(params Agendamento[] agendamentos)
+        AgendamentoRepository RepositorioCom(params Agendamento[] agendamentos)
         {
             IniciarApp();
             var repositorio = new AgendamentoRepository();
@@ -30,7 +30,7 @@ namespace Testes
             var mesAntes = Enumerable.Range(1, 12).Select(k => dia.AddMonths(-k)).First(d => d.Day == dia.Day);
             var excluido = Agendamento("excluido", dia);
             excluido.Situacao = "EXCLUIDO";
-            var repositorio = Repositorio(
+            var repositorio = RepositorioCom(
                 Agendamento("unico", dia.AddMinutes(30)),
                 Agendamento("unico outro dia", dia.AddDays(1)),
                 Agendamento("unico outra hora", dia.AddHours(1)),
@@ -52,7 +52,7 @@ namespace Testes
         {
             var hoje = DateTime.Today.AddHours(9);
             var outroMes = hoje.AddMonths(2);
-            var repositorio = Repositorio(
+            var repositorio = RepositorioCom(
                 Agendamento("hoje", hoje),
                 Agendamento("em 7 dias", hoje.AddDays(7)),
                 Agendamento("em 8 dias", hoje.AddDays(8)),

@@ -52,17 +52,16 @@ namespace Testes
         {
             AbrirSemana();
             var dia1 = SemanaMostrada.Dia1.Date;
-            var repositorio = IoC.Resolve<IAgendamentoRepository>();
             var unico = Agendamento("unico", dia1.AddDays(2).AddHours(9));
             unico.Azul = false;
             unico.Vermelho = true;
-            repositorio.Inserir(unico);
-            repositorio.Inserir(Agendamento("diario", dia1.AddDays(-10).AddHours(7), RepetirEnum.RepetirD));
-            repositorio.Inserir(Agendamento("semanal", dia1.AddDays(4 - 14).AddHours(13), RepetirEnum.RepetirS));
+            Repositorio.Inserir(unico);
+            Repositorio.Inserir(Agendamento("diario", dia1.AddDays(-10).AddHours(7), RepetirEnum.RepetirD));
+            Repositorio.Inserir(Agendamento("semanal", dia1.AddDays(4 - 14).AddHours(13), RepetirEnum.RepetirS));
             var inicioMensal = Enumerable.Range(1, 12).Select(k => dia1.AddDays(5).AddMonths(-k)).First(d => d.Day == dia1.AddDays(5).Day);
-            repositorio.Inserir(Agendamento("mensal", inicioMensal.AddHours(15), RepetirEnum.RepetirM));
-            repositorio.Inserir(Agendamento("anual", dia1.AddDays(1).AddYears(-4).AddHours(18), RepetirEnum.RepetirA));
-            repositorio.Inserir(Agendamento("outra semana", dia1.AddDays(9).AddHours(9)));
+            Repositorio.Inserir(Agendamento("mensal", inicioMensal.AddHours(15), RepetirEnum.RepetirM));
+            Repositorio.Inserir(Agendamento("anual", dia1.AddDays(1).AddYears(-4).AddHours(18), RepetirEnum.RepetirA));
+            Repositorio.Inserir(Agendamento("outra semana", dia1.AddDays(9).AddHours(9)));
 
             IniciarApp();
             EsperarSemanaCarregada();
@@ -103,10 +102,9 @@ namespace Testes
         {
             AbrirSemana();
             var dia = SemanaMostrada.Dia3.Date;
-            var repositorio = IoC.Resolve<IAgendamentoRepository>();
-            repositorio.Inserir(Agendamento("reuniao", dia.AddHours(11).AddMinutes(30)));
-            repositorio.Inserir(Agendamento("almoco", dia.AddHours(11)));
-            repositorio.Inserir(Agendamento("outra hora", dia.AddHours(12)));
+            Repositorio.Inserir(Agendamento("reuniao", dia.AddHours(11).AddMinutes(30)));
+            Repositorio.Inserir(Agendamento("almoco", dia.AddHours(11)));
+            Repositorio.Inserir(Agendamento("outra hora", dia.AddHours(12)));
             IniciarApp();
             EsperarSemanaCarregada();
 
@@ -124,7 +122,7 @@ namespace Testes
         {
             AbrirSemana();
             var dia1 = SemanaMostrada.Dia1.Date;
-            IoC.Resolve<IAgendamentoRepository>().Inserir(Agendamento("proxima", dia1.AddDays(8).AddHours(10)));
+            Repositorio.Inserir(Agendamento("proxima", dia1.AddDays(8).AddHours(10)));
 
             CarrosselDias.Deslizar(CarrosselDias.Position + 1);
             EsperarSemanaCom(dia1.AddDays(7));
