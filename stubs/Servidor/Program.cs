@@ -40,12 +40,12 @@ int Gravar(List<JsonObject> lista, JsonObject item)
 var api = app.MapGroup("/api");
 
 api.MapGet("Usuario/{email}", (string email) => { lock (trava) return Usuario(email) != null; });
-api.MapGet("Usuario/{email}/{senha}", (string email, string senha) =>
+api.MapPost("Usuario/Login", (JsonObject login) =>
 {
     lock (trava)
     {
-        var usuario = Usuario(email);
-        return usuario != null && Texto(usuario, "Senha") == senha ? Results.Json(usuario.DeepClone()) : Results.Text("null", "application/json");
+        var usuario = Usuario(Texto(login, "Email"));
+        return usuario != null && Texto(usuario, "Senha") == Texto(login, "Senha") ? Results.Json(usuario.DeepClone()) : Results.Text("null", "application/json");
     }
 });
 api.MapPost("Usuario", (JsonObject usuario) =>
@@ -68,14 +68,15 @@ api.MapPut("Usuario", (JsonObject usuario) =>
         return true;
     }
 });
-api.MapGet("Usuario/{email}/{senha}/{token}", (string email, string senha, string token) =>
+api.MapPut("Usuario/Senha", (JsonObject redefinicao) =>
 {
     lock (trava)
     {
+        var email = Texto(redefinicao, "Email");
         var usuario = Usuario(email);
-        if (usuario == null || !codigosVerificacao.TryGetValue(email, out var codigo) || codigo != token)
+        if (usuario == null || !codigosVerificacao.TryGetValue(email, out var codigo) || codigo != Texto(redefinicao, "Token"))
             return false;
-        usuario["Senha"] = senha;
+        usuario["Senha"] = Texto(redefinicao, "Senha");
         codigosVerificacao.Remove(email);
         return true;
     }

@@ -13,7 +13,7 @@ namespace Aplicativo.Login.Services
     {
         public async Task<UsuarioModel> Get(string Email, string Senha)
         {
-            return await HttpClientService.Instance.Get<UsuarioModel>("api/Usuario/" + Uri.EscapeDataString(Email) + "/" + Uri.EscapeDataString(Senha));
+            return await HttpClientService.Instance.Post<UsuarioModel>("api/Usuario/Login", new { Email, Senha });
         }
 
         public async Task<bool> Get(string Email)
@@ -33,7 +33,7 @@ namespace Aplicativo.Login.Services
         
         public async Task<bool> UpdateSenha(string email, string senha, string token)
         {
-            return await HttpClientService.Instance.Get<bool>("api/Usuario/" + Uri.EscapeDataString(email) + "/" + Uri.EscapeDataString(senha) + "/" + Uri.EscapeDataString(token));
+            return await HttpClientService.Instance.Put<bool>("api/Usuario/Senha", new { Email = email, Senha = senha, Token = token });
         }
     }
 }

@@ -108,7 +108,7 @@ namespace Aplicativo.Login.ViewModels
                     await _dialog.MostrarToast(TradutorModel.Current.VerifiqueOsCampos);
                     return;
                 }
-                if (usuario.Email == "" || !new ValidarCampoHelper().EmailValido(Email))
+                if (usuario.Email == "" || !new ValidarCampoHelper().EmailValido(usuario.Email))
                 {
                     await _dialog.MostrarToast(TradutorModel.Current.FavorPreencherOEmailCorretamente);
                     return;

@@ -80,7 +80,7 @@ namespace Aplicativo.Login.ViewModels
             }
             catch (Exception ex)
             {
-                System.Console.WriteLine(ex.Message);
+                await _dialogService.MostrarToast(ex.Message);
                 await _dialogService.RemoverLoading();
             }
         }
