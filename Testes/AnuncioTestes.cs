@@ -64,6 +64,11 @@ namespace Testes
             Aguardar(new DialogService().MostrarAnuncioIntential());
             Assert.Equal(1, Intersticial.Exibidos);
 
+            Intersticial.Falhar = true;
+            configuracao.quantidadeMostrarAnuncio = -1;
+            Aguardar(new DialogService().MostrarAnuncioIntential());
+            Assert.False(Dialogo.CarregandoTexto);
+
             configuracao.AtualizarConfiguracao(false);
             configuracao.quantidadeMostrarAnuncio = -1;
             var semAnuncio = new DialogService();

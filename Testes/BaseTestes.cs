@@ -45,6 +45,8 @@ namespace Testes
             Assert.Equal("123.4", campo.Text);
             campo.Text = "1234";
             Assert.Equal("1234", campo.Text);
+            campo.Text = null;
+            Assert.Null(campo.Text);
         }
 
         [Fact]

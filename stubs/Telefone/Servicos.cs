@@ -154,9 +154,13 @@ namespace Telefone
     public class AdInterstitialStandIn : IAdInterstitial
     {
         public int Exibidos { get; private set; }
+        /// <summary>For tests only: no ad can be shown, and Display fails.</summary>
+        public bool Falhar { get; set; }
 
         public Task Display()
         {
+            if (Falhar)
+                throw new InvalidOperationException("anuncio indisponivel");
             Exibidos++;
             Console.WriteLine($"[anuncio] intersticial {Exibidos}");
             return Task.CompletedTask;

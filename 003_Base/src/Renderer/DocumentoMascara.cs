@@ -26,7 +26,7 @@ namespace Base.Renderer
 
         private void DocumentFormatterBehavior_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (e.OldTextValue != null && e.NewTextValue.Length > e.OldTextValue.Length)
+            if (e.OldTextValue != null && e.NewTextValue?.Length > e.OldTextValue.Length)
             {
                 var entry = (Entry)sender;
                 entry.Text = Format(entry);

@@ -11,14 +11,16 @@ namespace Base.Services.Base
 {
     public class HttpClientService : HttpClient
     {
-        private const string _url = "http://service-host.example/api";
+        private const string _url = "https://service-host.example/api";
         private static string MensagemErro = TradutorModel.Current.MensagemErro;
+
+        private static HttpClientService _instance;
 
         public static HttpClientService Instance
         {
             get
             {
-                return new HttpClientService();
+                return _instance ?? (_instance = new HttpClientService());
             }
         }
 

@@ -96,13 +96,11 @@ namespace Base.ViewModels.Base
             return _notificacao.CancelarNotificacao(id);
         }
 
-        public Task CancelarTodasNotificacao(List<NotificacaoModel> notificacao)
+        public async Task CancelarTodasNotificacao(List<NotificacaoModel> notificacao)
         {
             if(notificacao != null)
                 foreach (var item in notificacao)
-                    CancelarNotificacao(item.Id);
-
-            return Task.CompletedTask;
+                    await CancelarNotificacao(item.Id);
         }
 
         public async Task MostrarAnuncioIntential()
@@ -127,6 +125,7 @@ namespace Base.ViewModels.Base
             catch (Exception ex)
             {
                 System.Console.WriteLine(ex.Message);
+                await _dialog.RemoverLoadingText();
             }
         }
 
