@@ -40,6 +40,9 @@ namespace Testes
                 Agendamento("semanal outro dia", dia.AddDays(-13), RepetirEnum.RepetirS),
                 Agendamento("mensal", mesAntes, RepetirEnum.RepetirM),
                 Agendamento("anual", dia.AddYears(-4), RepetirEnum.RepetirA),
+                Agendamento("semanal futuro", dia.AddDays(7), RepetirEnum.RepetirS),
+                Agendamento("mensal futuro", dia.AddMonths(12), RepetirEnum.RepetirM),
+                Agendamento("anual futuro", dia.AddYears(1), RepetirEnum.RepetirA),
                 excluido);
 
             Assert.Equal(new[] { "anual", "diario antes", "mensal", "semanal", "unico", "unico outra hora" }, Titulos(repositorio.GetListDiaAgendamentos(dia)));
@@ -48,7 +51,7 @@ namespace Testes
         }
 
         [Fact]
-        public void Proximos7DiasEMes_JanelaDeOitoDiasEMesSemAno()
+        public void Proximos7DiasEMes_JanelaDeOitoDiasEMesDoAno()
         {
             var hoje = DateTime.Today.AddHours(9);
             var outroMes = hoje.AddMonths(2);
@@ -60,13 +63,16 @@ namespace Testes
                 Agendamento("diario", hoje.AddDays(-100), RepetirEnum.RepetirD),
                 Agendamento("anual em 3 dias", hoje.AddDays(3).AddYears(-4), RepetirEnum.RepetirA),
                 Agendamento("ano passado", hoje.AddYears(-1)),
-                Agendamento("anual outro mes", outroMes, RepetirEnum.RepetirA));
+                Agendamento("anual outro mes", outroMes, RepetirEnum.RepetirA),
+                Agendamento("diario futuro", hoje.AddDays(8), RepetirEnum.RepetirD),
+                Agendamento("semanal ano que vem", hoje.AddYears(1), RepetirEnum.RepetirS));
 
             Assert.Equal(new[] { "anual em 3 dias", "diario", "em 7 dias", "hoje" }, Titulos(repositorio.GetListProximos7Dias()));
             var mes = Titulos(repositorio.GetListMes(hoje));
-            Assert.Contains("ano passado", mes);
+            Assert.DoesNotContain("ano passado", mes);
             Assert.Contains("diario", mes);
             Assert.DoesNotContain("anual outro mes", mes);
+            Assert.DoesNotContain("semanal ano que vem", mes);
         }
     }
 }

@@ -27,8 +27,7 @@ namespace Aplicativo.Repository
 
         /// <summary>
         /// Only records with Situacao "ATIVO" are listed, newest date first. On a query error the
-        /// message is written to the console and null is returned, so callers chaining LINQ would
-        /// throw.
+        /// message is written to the console and the error is passed on to the caller.
         /// </summary>
         public List<Agendamento> GetList()
         {
@@ -40,6 +39,7 @@ namespace Aplicativo.Repository
             }catch(Exception e)
             {
                 Console.WriteLine(e.Message);
+                throw;
             }
             return ls;
 
@@ -48,8 +48,7 @@ namespace Aplicativo.Repository
 
 
         /// <summary>
-        /// An event repeats from its start day onward only for daily rules; weekly, monthly and
-        /// yearly rules also match dates before the start.
+        /// A repeating event matches only from its start day onward, whatever its rule.
         /// </summary>
         public List<Agendamento> GetListDiaAgendamentos(DateTime data)
         {
@@ -58,9 +57,9 @@ namespace Aplicativo.Repository
             // the same weekday whatever the year.
             var lsModel = GetList().Where(c => c.RepeticoesEnum == RepetirEnum.EventoU && c.Data.Date == data.Date ||
                                           c.RepeticoesEnum == RepetirEnum.RepetirD && c.Data.Date <= data.Date ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirS && c.Data.ToString("ddd", TradutorModel.Current.Culture) == data.Date.ToString("ddd", TradutorModel.Current.Culture) ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirM && c.Data.Day == data.Date.Day ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirA && DiaMesIgual(c.Data,data))
+                                          c.RepeticoesEnum == RepetirEnum.RepetirS && c.Data.Date <= data.Date && c.Data.ToString("ddd", TradutorModel.Current.Culture) == data.Date.ToString("ddd", TradutorModel.Current.Culture) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirM && c.Data.Date <= data.Date && c.Data.Day == data.Date.Day ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirA && c.Data.Date <= data.Date && DiaMesIgual(c.Data,data))
                                           .OrderByDescending(a => a.Data).ThenBy(b => b.Hora).ToList();
             return lsModel;
 
@@ -73,9 +72,9 @@ namespace Aplicativo.Repository
             // is included regardless of its repetition.
             var lsModel = GetList().Where(c => c.Data.Date == data.Date && c.Hora.Hours == data.Hour ||
                                           c.RepeticoesEnum == RepetirEnum.RepetirD && c.Data.Date <= data.Date && c.Hora.Hours == data.Hour||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirS && c.Hora.Hours == data.Hour && c.Data.ToString("ddd", TradutorModel.Current.Culture) == data.Date.ToString("ddd", TradutorModel.Current.Culture) ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirM && c.Hora.Hours == data.Hour && c.Data.Day == data.Date.Day ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirA && c.Hora.Hours == data.Hour && DiaMesIgual(c.Data, data))
+                                          c.RepeticoesEnum == RepetirEnum.RepetirS && c.Data.Date <= data.Date && c.Hora.Hours == data.Hour && c.Data.ToString("ddd", TradutorModel.Current.Culture) == data.Date.ToString("ddd", TradutorModel.Current.Culture) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirM && c.Data.Date <= data.Date && c.Hora.Hours == data.Hour && c.Data.Day == data.Date.Day ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirA && c.Data.Date <= data.Date && c.Hora.Hours == data.Hour && DiaMesIgual(c.Data, data))
                                          .OrderByDescending(a => a.Data).ThenBy(b => b.Hora).ToList();
             return lsModel;
 
@@ -84,13 +83,13 @@ namespace Aplicativo.Repository
         public List<Agendamento> GetListProximos7Dias()
         {
 
-            // Window is today through seven days ahead inclusive, eight days in all. Daily rules
-            // are always included.
+            // Window is today through seven days ahead inclusive, eight days in all. Repeating
+            // rules count once they start within or before the window.
             var lsModel = GetList().Where(c => (c.Data.Date >= DateTime.Now.Date && c.Data.Date <= DateTime.Now.Date.AddDays(7)) ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirD ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirS && Proximos7DIasSemana(c.Data) ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirM && Proximos7DIasMes(c.Data) ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirA && Proximos7DIasAno(c.Data))
+                                          c.RepeticoesEnum == RepetirEnum.RepetirD && c.Data.Date <= DateTime.Now.Date.AddDays(7) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirS && c.Data.Date <= DateTime.Now.Date.AddDays(7) && Proximos7DIasSemana(c.Data) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirM && c.Data.Date <= DateTime.Now.Date.AddDays(7) && Proximos7DIasMes(c.Data) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirA && c.Data.Date <= DateTime.Now.Date.AddDays(7) && Proximos7DIasAno(c.Data))
                                           .OrderByDescending(a => a.Data).ThenBy(b => b.Hora).ToList();
 
             return lsModel;
@@ -100,13 +99,14 @@ namespace Aplicativo.Repository
         public List<Agendamento> GetListMes(DateTime data)
         {
 
-            // Compares month only, not year, so single events from the same month of any year also
-            // appear.
-            var lsModel = GetList().Where(c => c.Data.Date.Month == data.Date.Month ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirD ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirS ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirM ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirA && c.Data.Date.Month == data.Date.Month)
+            // Single events match the month of that year; repeating ones once they start within or
+            // before it.
+            var fimDoMes = new DateTime(data.Year, data.Month, 1).AddMonths(1);
+            var lsModel = GetList().Where(c => c.Data.Date.Year == data.Date.Year && c.Data.Date.Month == data.Date.Month ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirD && c.Data.Date < fimDoMes ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirS && c.Data.Date < fimDoMes ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirM && c.Data.Date < fimDoMes ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirA && c.Data.Date < fimDoMes && c.Data.Date.Month == data.Date.Month)
                                          .OrderByDescending(a => a.Data).ThenBy(b => b.Hora).ToList();
             return lsModel;
         }
