@@ -40,24 +40,40 @@ namespace Testes
     /// <summary>Starts the server stand-in for the run and points the app at it.</summary>
     public class ServidorStandIn : IDisposable
     {
-        readonly Process _processo;
+        Process _processo;
         readonly List<string> _saida = new List<string>();
+        readonly string _dll;
+        readonly int _porta;
         public string Url { get; }
 
         public ServidorStandIn()
         {
-            var dll = typeof(ServidorStandIn).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "Servidor").Value;
+            _dll = typeof(ServidorStandIn).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "Servidor").Value;
             var ouvinte = new TcpListener(IPAddress.Loopback, 0);
             ouvinte.Start();
-            var porta = ((IPEndPoint)ouvinte.LocalEndpoint).Port;
+            _porta = ((IPEndPoint)ouvinte.LocalEndpoint).Port;
             ouvinte.Stop();
-            Url = $"http://127.0.0.1:{porta}/api";
-            var inicio = new ProcessStartInfo("dotnet", $"\"{dll}\" --urls http://127.0.0.1:{porta}") { RedirectStandardOutput = true, UseShellExecute = false };
+            Url = $"http://127.0.0.1:{_porta}/api";
+            Iniciar();
+            Environment.SetEnvironmentVariable("AGENDA_API_URL", Url);
+        }
+
+        /// <summary>Starts the server (again, after Parar: on the same port, with no data).</summary>
+        public void Iniciar()
+        {
+            var prontos = Saida.Count(l => l.StartsWith("[servidor] pronto"));
+            var inicio = new ProcessStartInfo("dotnet", $"\"{_dll}\" --urls http://127.0.0.1:{_porta}") { RedirectStandardOutput = true, UseShellExecute = false };
             _processo = Process.Start(inicio);
             _processo.OutputDataReceived += (s, e) => { if (e.Data != null) lock (_saida) _saida.Add(e.Data); };
             _processo.BeginOutputReadLine();
-            TesteApp.Esperar(() => Saida.Any(l => l.StartsWith("[servidor] pronto")), 30000);
-            Environment.SetEnvironmentVariable("AGENDA_API_URL", Url);
+            TesteApp.Esperar(() => Saida.Count(l => l.StartsWith("[servidor] pronto")) > prontos, 30000);
+        }
+
+        /// <summary>The server goes down, as when the phone is offline.</summary>
+        public void Parar()
+        {
+            _processo.Kill(true);
+            _processo.WaitForExit();
         }
 
         public List<string> Saida { get { lock (_saida) return _saida.ToList(); } }
@@ -81,11 +97,7 @@ namespace Testes
             return cliente.GetStringAsync($"{Url}/{rota}").Result;
         }
 
-        public void Dispose()
-        {
-            _processo.Kill(true);
-            _processo.WaitForExit();
-        }
+        public void Dispose() => Parar();
     }
 
     /// <summary>

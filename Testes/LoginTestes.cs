@@ -95,6 +95,20 @@ namespace Testes
             var lembrete = Assert.Single(Notificacoes.Agendadas.Values);
             Assert.Equal(data.AddMinutes(-15), lembrete.Data);
             Assert.Equal(TipoNotificacao.Normal, lembrete.Tipo);
+
+            // The next login, with the server out of reach, keeps the appointments on the phone.
+            var semana = Pagina;
+            Servidor.Parar();
+            try
+            {
+                IoC.Resolve<IAction>().Execute();
+                Esperar(() => Pagina is AgendaSemanaPage && Pagina != semana);
+            }
+            finally
+            {
+                Servidor.Iniciar();
+            }
+            Assert.Equal("dentista", Assert.Single(IoC.Resolve<IAgendamentoRepository>().GetList()).Titulo);
         }
 
         [Fact]

@@ -29,6 +29,8 @@ namespace Testes
             Assert.Equal(DayOfWeek.Sunday, semana.Dia1.DayOfWeek);
             Assert.Equal(hoje.AddDays(-(int)hoje.DayOfWeek), semana.Dia1.Date);
             Assert.Equal(semana.Dia1.AddDays(6).Date, semana.Dia7.Date);
+            semana.BackGroudSeg = "#2196F3";
+            Assert.Equal(("White", "#2196F3"), (semana.BackGroudDom, semana.BackGroudSeg));
             var numeros = Elementos(CarrosselDias.Content).OfType<Label>().Take(7).ToList();
             var colunaHoje = ColunaDe(hoje);
             for (int coluna = 1; coluna <= 7; coluna++)

@@ -38,12 +38,12 @@ namespace Aplicativo
                 {
                     await BaseApp.IoC.Resolve<IDialogService>().MostrarLoading();
                     var agendamentoRepository = BaseApp.IoC.Resolve<Repository.Interfaces.IAgendamentoRepository>();
-                    // Local appointments are cleared before the fetch, so if the fetch fails
-                    // (null) the device is left with no appointments rather than the old ones.
-                    agendamentoRepository.DeleteAll();
                     var retorno = await BaseApp.IoC.Resolve<IAgendamentoService>().Get(UsuarioModel.Codigo);
                     if (retorno != null)
                     {
+                        // Local appointments are replaced only once the fetch has succeeded; if it
+                        // fails (null) the device keeps the ones it has.
+                        agendamentoRepository.DeleteAll();
                         // This view model schedules each stored appointment's reminder below.
                         var agendaAddViewModel = new AgendaAddViewModel(Base.BaseApp.IoC.Resolve<INavigationService>(), Base.BaseApp.IoC.Resolve<IDialogService>(), Base.BaseApp.IoC.Resolve<IAgendamentoService>(), Base.BaseApp.IoC.Resolve<Repository.Interfaces.IAgendamentoRepository>(), DateTime.Now);
                         foreach(var agendamento in retorno)

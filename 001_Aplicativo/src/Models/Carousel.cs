@@ -16,6 +16,7 @@ namespace Aplicativo.Models
         /// This is the starting value returned by the BackGroud* getters below.
         /// </summary>
         private string _corPadrao = "White";
+        private string _backGroudDom, _backGroudSeg, _backGroudTer, _backGroudQua, _backGroudQui, _backGroudSex, _backGroudSab;
 
         public int Id { get; set; }
         public DateTime Data { get; set; }
@@ -56,38 +57,38 @@ namespace Aplicativo.Models
 
         public string BackGroudDom
         {
-            get { return _corPadrao; }
-            set { _corPadrao = value; }
+            get { return _backGroudDom ?? _corPadrao; }
+            set { _backGroudDom = value; }
         }
         public string BackGroudSeg
         {
-            get { return _corPadrao; }
-            set { _corPadrao = value; }
+            get { return _backGroudSeg ?? _corPadrao; }
+            set { _backGroudSeg = value; }
         }
         public string BackGroudTer
         {
-            get { return _corPadrao; }
-            set { _corPadrao = value; }
+            get { return _backGroudTer ?? _corPadrao; }
+            set { _backGroudTer = value; }
         }
         public string BackGroudQua
         {
-            get { return _corPadrao; }
-            set { _corPadrao = value; }
+            get { return _backGroudQua ?? _corPadrao; }
+            set { _backGroudQua = value; }
         }
         public string BackGroudQui
         {
-            get { return _corPadrao; }
-            set { _corPadrao = value; }
+            get { return _backGroudQui ?? _corPadrao; }
+            set { _backGroudQui = value; }
         }
         public string BackGroudSex
         {
-            get { return _corPadrao; }
-            set { _corPadrao = value; }
+            get { return _backGroudSex ?? _corPadrao; }
+            set { _backGroudSex = value; }
         }
         public string BackGroudSab
         {
-            get { return _corPadrao; }
-            set { _corPadrao = value; }
+            get { return _backGroudSab ?? _corPadrao; }
+            set { _backGroudSab = value; }
         }
 
         /// <summary>

@@ -30,9 +30,8 @@ namespace Aplicativo.Tradutor
             }else
             {
                 Culture = culture;
-                // Compares the full culture name, so a regional culture such as "pt-BR" yields
-                // English text while still being used as Culture.
-                _pt = Culture.Name == "pt";
+                // Compares the language, so a regional culture such as "pt-BR" yields Portuguese.
+                _pt = Culture.TwoLetterISOLanguageName == "pt";
             }
         }
         public string TituloVersiculosBiblicos { get { return _pt ? "Versículos Bíblicos" : "Bible Verses"; } }

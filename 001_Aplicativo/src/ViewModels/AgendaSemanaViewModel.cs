@@ -440,7 +440,8 @@ namespace Aplicativo.ViewModels
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message);
+                await _dialogService.MostrarToast(ex.Message);
+                await _dialogService.RemoverLoading();
             }
         }
 
@@ -471,8 +472,8 @@ namespace Aplicativo.ViewModels
 
         /// <summary>
         /// The upload is queued on the main thread and is not awaited. The local reload, the toast
-        /// and the interstitial ad below run without waiting for the server, and a failure in the
-        /// queued upload is not caught here.
+        /// and the interstitial ad below run without waiting for the server; a failure in the
+        /// queued upload is shown in its own toast.
         /// </summary>
         private async void executeSincronizarDados()
         {
@@ -482,7 +483,14 @@ namespace Aplicativo.ViewModels
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await EnviarDadosParaServidor(false);
+                        try
+                        {
+                            await EnviarDadosParaServidor(false);
+                        }
+                        catch (Exception ex)
+                        {
+                            await _dialogService.MostrarToast(ex.Message);
+                        }
                     });
                 }
 

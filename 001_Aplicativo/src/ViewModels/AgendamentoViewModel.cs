@@ -169,8 +169,8 @@ namespace Aplicativo.ViewModels
 
                 lstAgendamento = new ObservableCollection<Agendamento>();
 
-                // Loads off the UI thread; items are added to the bound collection from that
-                // background thread, and Fundo ends up as the colour of the last item in the slot.
+                // Loads off the UI thread; items are added to the bound collection back on the UI
+                // thread, and Fundo ends up as the colour of the last item in the slot.
                 Task.Run(() =>
                 {
                     var lstAux = _agendamentoRepository.GetListDiaHoraAgendaSemanal(data);
@@ -179,15 +179,18 @@ namespace Aplicativo.ViewModels
                     if (lstAux == null)
                         return;
 
-                    foreach (var item in lstAux)
+                    Device.BeginInvokeOnMainThread(() =>
                     {
-                        item.EditarCommand = new Command(() => { executeEditar(item.Data); });
-                        item.ExcluirCommand = new Command(() => { executeExcluir(); });
+                        foreach (var item in lstAux)
+                        {
+                            item.EditarCommand = new Command(() => { executeEditar(item.Data); });
+                            item.ExcluirCommand = new Command(() => { executeExcluir(); });
 
-                        Fundo = item.Fundo;
-                        lstAgendamento.Add(item);
+                            Fundo = item.Fundo;
+                            lstAgendamento.Add(item);
 
-                    }
+                        }
+                    });
                 });
             }
         }
@@ -321,7 +324,7 @@ namespace Aplicativo.ViewModels
                 }
                 catch (Exception e)
                 {
-                    System.Console.WriteLine(e.Message);
+                    await _dialogService.MostrarToast(e.Message);
                 }
                 finally
                 {
