@@ -193,6 +193,21 @@ namespace Testes
             Assert.Equal("EXCLUIDO", Repositorio.GetListAll().Single().Situacao);
             Assert.Contains("\"Situacao\":\"EXCLUIDO\"", AgendamentosNoServidor(CodigoUsuario));
             Assert.False(Notificacoes.Agendadas.ContainsKey(id));
+
+            // In an hour's list, deleting one appointment keeps the hour's repeating one listed.
+            var dia = SemanaMostrada.Dia3.Date;
+            Repositorio.Inserir(Agendamento("remedio", dia.AddDays(-7).AddHours(11), RepetirEnum.RepetirD));
+            Repositorio.Inserir(Agendamento("exame", dia.AddHours(11)));
+            IniciarApp();
+            EsperarSemanaCarregada();
+            TocarCelula(11, 3);
+            EsperarPagina<AgendamentoPage>();
+            Esperar(() => ListaVM.lstAgendamento.Count == 2);
+            TocarItem(0);
+            TocarBotaoDoItem(0, T.Current.BotaoExcluir);
+            TelefoneStandIn.ResponderAlerta(true);
+            Esperar(() => !Dialogo.Carregando && ListaVM.lstAgendamento.Count == 1);
+            Assert.Equal("remedio", ListaVM.lstAgendamento[0].Titulo);
         }
 
         [Fact]

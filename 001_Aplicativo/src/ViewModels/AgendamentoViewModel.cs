@@ -304,9 +304,9 @@ namespace Aplicativo.ViewModels
                     {
                         var listaNova = new List<Agendamento>();
 
-                        // Matches the slot by calendar date and whole hour only, so every
-                        // appointment starting in that hour is listed.
-                        foreach (var item in ageDal.GetList().Where(c => c.Data.Date == dataAux.Date && c.Hora.Hours == dataAux.Hour))
+                        // The slot's own query, as when the page opened, so its repeating
+                        // appointments stay listed.
+                        foreach (var item in ageDal.GetListDiaHoraAgendaSemanal(dataAux))
                         {
                             item.EditarCommand = new Command(() => { executeEditar(item.Data); });
                             item.ExcluirCommand = new Command(() => { executeExcluir(); });
