@@ -16,7 +16,7 @@ namespace Aplicativo
         /// </summary>
         public static TradutorModel TradutorModelPT;
         public static TradutorModel TradutorModelEN;
-             private IConfiguracaoBase _configuracaoBase;
+        private IConfiguracaoBase _configuracaoBase;
         
         public App()
         {

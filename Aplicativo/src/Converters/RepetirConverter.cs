@@ -18,15 +18,15 @@ namespace Aplicativo.Converters
             // RepetirEnum or its underlying int.
             switch ((RepetirEnum)value)
             {
-                case Models.Enums.RepetirEnum.EventoU:
+                case RepetirEnum.EventoU:
                     return TradutorModel.Current.EventoU;
-                case Models.Enums.RepetirEnum.RepetirA:
+                case RepetirEnum.RepetirA:
                     return TradutorModel.Current.RepetirA;
-                case Models.Enums.RepetirEnum.RepetirD:
+                case RepetirEnum.RepetirD:
                     return TradutorModel.Current.RepetirD;
-                case Models.Enums.RepetirEnum.RepetirM:
+                case RepetirEnum.RepetirM:
                     return TradutorModel.Current.RepetirM;
-                case Models.Enums.RepetirEnum.RepetirS:
+                case RepetirEnum.RepetirS:
                     return TradutorModel.Current.RepetirS;
                 // Vazio and any undefined number give empty text.
                 default:

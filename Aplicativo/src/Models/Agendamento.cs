@@ -57,7 +57,6 @@ namespace Aplicativo.Models
                 if (_repeticoesEnum != RepetirEnum.Vazio)
                 {
                     Repeticoes = ((int)_repeticoesEnum).ToString();
-                    _repeticoesEnum = (RepetirEnum)Enum.Parse(typeof(RepetirEnum), Repeticoes);
                 }else
                 {
                     // Only positive integers are parsed, so "0" or text that is neither label nor
@@ -91,18 +90,18 @@ namespace Aplicativo.Models
                 // Zero minutes means the reminder fires at the event time, shown as "Notification
                 // just in time" rather than "0 minutes before".
                 if (MinAntesNotificao != 0)
-                    return String.Format( String.Format("{0} {1} {2}", TradutorModel.Current.TituloNotificacao,
-                        MinAntesNotificao, TradutorModel.Current.MinutosAntes));
+                    return String.Format("{0} {1} {2}", TradutorModel.Current.TituloNotificacao,
+                        MinAntesNotificao, TradutorModel.Current.MinutosAntes);
                 else
                     return TradutorModel.Current.TituloNotificacao + " " + TradutorModel.Current.NaHora;
             }
         }
         [SQLite.Ignore]
         [Newtonsoft.Json.JsonIgnore]
-        public string DataMostrar { get { return String.Format(Data.ToString("dddd, dd MMM yyyy") + ", " + Hora.ToString(@"hh\:mm")); } }
+        public string DataMostrar { get { return Data.ToString("dddd, dd MMM yyyy") + ", " + Hora.ToString(@"hh\:mm"); } }
         [SQLite.Ignore]
         [Newtonsoft.Json.JsonIgnore]
-        public string Chave { get { return String.Format(String.Format("{0}{1}", Data.Date, Hora.Hours)); } }
+        public string Chave { get { return String.Format("{0}{1}", Data.Date, Hora.Hours); } }
         [SQLite.Ignore]
         [Newtonsoft.Json.JsonIgnore]
         public Command EditarCommand { get; set; }
@@ -119,7 +118,7 @@ namespace Aplicativo.Models
         /// Accepts labels from either language so records saved under the other device language
         /// still resolve.
         /// </summary>
-        public Aplicativo.Models.Enums.RepetirEnum GetRepeticoesEnum(String repeticoes)
+        public RepetirEnum GetRepeticoesEnum(String repeticoes)
         {
             if (repeticoes == App.TradutorModelPT.EventoU || repeticoes == App.TradutorModelEN.EventoU)
                 return RepetirEnum.EventoU;

@@ -8,9 +8,9 @@ namespace Aplicativo.Models
     {
         /// <summary>
         /// Field initializers run before the constructor body, so Defalt() can read these three as
-        /// starting values. The background matches Cores.CorAzul.
+        /// starting values. The background is Cores.CorAzul.
         /// </summary>
-        public string CorBackGroudInicial = "#2196F3";
+        public string CorBackGroudInicial = Cores.Current.CorAzul;
         public string CorDescricaoInicial = "White";
         public Thickness MargemInicial = new Thickness(0, 0, 0, 3);
         /// <summary>

@@ -24,8 +24,8 @@ namespace Aplicativo.Tradutor
         {
             if(culture == null)
             {
-                String b = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
-                _pt = b == "pt";
+                String idioma = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+                _pt = idioma == "pt";
                 Culture = _pt ? new System.Globalization.CultureInfo("pt") : new System.Globalization.CultureInfo("en");
             }else
             {
