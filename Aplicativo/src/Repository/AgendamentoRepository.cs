@@ -87,9 +87,9 @@ namespace Aplicativo.Repository
             // rules count once they start within or before the window.
             var lsModel = GetList().Where(c => (c.Data.Date >= DateTime.Now.Date && c.Data.Date <= DateTime.Now.Date.AddDays(7)) ||
                                           c.RepeticoesEnum == RepetirEnum.RepetirD && c.Data.Date <= DateTime.Now.Date.AddDays(7) ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirS && c.Data.Date <= DateTime.Now.Date.AddDays(7) && Proximos7DIasSemana(c.Data) ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirM && c.Data.Date <= DateTime.Now.Date.AddDays(7) && Proximos7DIasMes(c.Data) ||
-                                          c.RepeticoesEnum == RepetirEnum.RepetirA && c.Data.Date <= DateTime.Now.Date.AddDays(7) && Proximos7DIasAno(c.Data))
+                                          c.RepeticoesEnum == RepetirEnum.RepetirS && c.Data.Date <= DateTime.Now.Date.AddDays(7) && Proximos7DiasSemana(c.Data) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirM && c.Data.Date <= DateTime.Now.Date.AddDays(7) && Proximos7DiasMes(c.Data) ||
+                                          c.RepeticoesEnum == RepetirEnum.RepetirA && c.Data.Date <= DateTime.Now.Date.AddDays(7) && Proximos7DiasAno(c.Data))
                                           .OrderByDescending(a => a.Data).ThenBy(b => b.Hora).ToList();
 
             return lsModel;
@@ -141,7 +141,7 @@ namespace Aplicativo.Repository
         {
             return dataCarousel.Date.Day == dataAgenda.Date.Day && dataCarousel.Date.Month == dataAgenda.Date.Month;
         }
-        private bool Proximos7DIasSemana(DateTime data)
+        private bool Proximos7DiasSemana(DateTime data)
         {
             // Checks offsets 0 to 7, the same eight-day window as the date range above.
             for (int i = 0; i <=7; i++)
@@ -151,7 +151,7 @@ namespace Aplicativo.Repository
             }
             return false;
         }
-        private bool Proximos7DIasMes(DateTime data)
+        private bool Proximos7DiasMes(DateTime data)
         {
             for (int i = 0; i <= 7; i++)
             {
@@ -162,7 +162,7 @@ namespace Aplicativo.Repository
             }
             return false;
         }
-        private bool Proximos7DIasAno(DateTime data)
+        private bool Proximos7DiasAno(DateTime data)
         {
             for (int i = 0; i <= 7; i++)
             {

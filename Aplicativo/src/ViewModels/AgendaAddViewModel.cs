@@ -298,16 +298,14 @@ namespace Aplicativo.ViewModels
                     Agendamento.Idioma = TradutorModel.Current.Culture.Name;
                     // Stores "0" when no repetition is selected.
                     Agendamento.Repeticoes = itemRepeticoes?.Id.ToString() ?? "0";
-                    IConfiguracaoBase ConfiguracaoBase =
-                    BaseApp.IoC.Resolve<IConfiguracaoBase>();
                     // An Id of 0 means the appointment is not yet stored locally. The server
                     // insert runs first, so the returned Codigo is saved with the local row.
                     if (Agendamento.Id == 0)
                     {
                         // Server sync runs only for a known user or device. CodigoUsuario may be 0
                         // when only a device code exists.
-                        if ((ConfiguracaoBase.UsuarioModel.Codigo > 0 ||
-                            ConfiguracaoBase.UsuarioModel.CodigoDevice > 0))
+                        if ((_configuracaoBase.UsuarioModel.Codigo > 0 ||
+                            _configuracaoBase.UsuarioModel.CodigoDevice > 0))
                         {
                             Agendamento.CodigoUsuario = _configuracaoBase.UsuarioModel.Codigo;
                             Agendamento.Codigo = await _agendamentoService.Insert(Agendamento);
@@ -320,8 +318,8 @@ namespace Aplicativo.ViewModels
                         // On edit, the local row is updated before the server call, so a server
                         // failure still leaves the local change saved.
                         _agendamentoRepository.Update(Agendamento);
-                        if ((ConfiguracaoBase.UsuarioModel.Codigo > 0 ||
-                            ConfiguracaoBase.UsuarioModel.CodigoDevice > 0))
+                        if ((_configuracaoBase.UsuarioModel.Codigo > 0 ||
+                            _configuracaoBase.UsuarioModel.CodigoDevice > 0))
                         {
                             Agendamento.CodigoUsuario = _configuracaoBase.UsuarioModel.Codigo;
                             await _agendamentoService.Update(Agendamento);
@@ -361,8 +359,7 @@ namespace Aplicativo.ViewModels
             // again replaces its reminder instead of adding a second one.
             _dialogService.CancelarNotificacao(agendamento.Id);
 
-            var dataNotificacao = agendamento.Data;
-            dataNotificacao = dataNotificacao.AddMinutes(-agendamento.MinAntesNotificao);
+            var dataNotificacao = agendamento.Data.AddMinutes(-agendamento.MinAntesNotificao);
 
             // A one-time event is skipped when its reminder time is more than a minute in the
             // past; repeating events are always scheduled. Example: an event at 10:00 with 15
@@ -372,11 +369,6 @@ namespace Aplicativo.ViewModels
                 TipoNotificacao tipoNotificacao;
                 var titulo = _mascara.GetTituloPrimeiraLetraMaiusculo(agendamento.Titulo);
                 var mensagem = "";
-                // Recomputes from the appointment date, so dataNotificar equals the reminder time
-                // checked above.
-                dataNotificacao = agendamento.Data;
-                var dataNotificar = dataNotificacao.AddMinutes(-agendamento.MinAntesNotificao);
-                int Id = agendamento.Id;
                 // An unknown repetition falls back to a one-time notification.
                 if (agendamento.RepeticoesEnum == RepetirEnum.EventoU)
                     tipoNotificacao = TipoNotificacao.Normal;
@@ -401,10 +393,10 @@ namespace Aplicativo.ViewModels
 
                 var notificacaoModel = new NotificacaoModel()
                 {
-                    Id = Id,
+                    Id = agendamento.Id,
                     Titulo = titulo,
                     Texto = mensagem,
-                    Data = dataNotificar,
+                    Data = dataNotificacao,
                     Tipo = tipoNotificacao,
                 };
 

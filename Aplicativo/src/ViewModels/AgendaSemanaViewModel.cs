@@ -168,7 +168,7 @@ namespace Aplicativo.ViewModels
             // week pages from it.
             AlterarData(DateTime.Now);
             _configuracaoBase = Base.BaseApp.IoC.Resolve<IConfiguracaoBase>();
-            _corDoDia = "#2196F3"; //azul
+            _corDoDia = Cores.Current.CorAzul;
             DataMinima = new DateTime(1900, 1, 1);
             _agendamentoRepository = agendamentoRepository;
             _agendamentoService = agendamentoService;
@@ -418,7 +418,7 @@ namespace Aplicativo.ViewModels
 
                     if (_configuracaoBase.UsuarioModel.Codigo > 0 || _configuracaoBase.UsuarioModel.CodigoDevice > 0)
                     {
-                        bool removerAgendamentos = (_configuracaoBase.UsuarioModel.Codigo) == 0;
+                        bool removerAgendamentos = _configuracaoBase.UsuarioModel.Codigo == 0;
                         await EnviarDadosParaServidor(removerAgendamentos);
 
                         // The local table is cleared only after the upload has been awaited. Doing
@@ -1238,9 +1238,7 @@ namespace Aplicativo.ViewModels
                 int dia = -364;
                 int incremento = 672;
 
-                datainicial = data;
-
-                datainicial = datainicial.AddDays(dia);
+                datainicial = data.AddDays(dia);
                 datamax = datainicial.AddDays(incremento);
 
                 _dia = 0;
@@ -1362,27 +1360,27 @@ namespace Aplicativo.ViewModels
                             // processed last wins.
                             if (agenda.RepeticoesEnum == RepetirEnum.RepetirD)
                             {
-                                PrencherBoxDataCarouselRpetirDiariamente(carousel, agendaLista, agenda, horaLayout, horaAgendamento);
+                                PreencherBoxDataCarouselRepetirDiariamente(carousel, agendaLista, agenda, horaLayout, horaAgendamento);
                             }
                             else if (agenda.RepeticoesEnum == RepetirEnum.RepetirS)
                             {
-                                PrencherBoxDataCarouselRpetirSemana(carousel, agendaLista, agenda, horaLayout, horaAgendamento);
+                                PreencherBoxDataCarouselRepetirSemana(carousel, agendaLista, agenda, horaLayout, horaAgendamento);
                             }
                             else if (agenda.RepeticoesEnum == RepetirEnum.RepetirM)
                             {
-                                PrencherBoxDataCarouselRpetirMes(carousel, agendaLista, agenda, horaLayout, horaAgendamento);
+                                PreencherBoxDataCarouselRepetirMes(carousel, agendaLista, agenda, horaLayout, horaAgendamento);
                             }
                             else if (agenda.RepeticoesEnum == RepetirEnum.RepetirA)
                             {
-                                PrencherBoxDataCarouselRpetirAno(carousel, agendaLista, agenda, horaLayout, horaAgendamento);
+                                PreencherBoxDataCarouselRepetirAno(carousel, agendaLista, agenda, horaLayout, horaAgendamento);
                             }
                             else
                             {
-                                PrencherBoxDataCarouselIgualAgenda(carousel, agendaLista, agenda, horaLayout, horaAgendamento);
+                                PreencherBoxDataCarouselIgualAgenda(carousel, agendaLista, agenda, horaLayout, horaAgendamento);
                             }
 
                         }
-                        #endregion a
+                        #endregion
                     }
 
                     carousel.Atualizado = true;
@@ -1399,7 +1397,7 @@ namespace Aplicativo.ViewModels
         /// Only the day that matches the appointment's exact date is filled, and the else-if stops
         /// at the first matching column.
         /// </summary>
-        private void PrencherBoxDataCarouselIgualAgenda(Carousel carousel, MainINF listaAgenda, Agendamento agenda, int horaLayout, int horaAgendamento)
+        private void PreencherBoxDataCarouselIgualAgenda(Carousel carousel, MainINF listaAgenda, Agendamento agenda, int horaLayout, int horaAgendamento)
         {
 
             if (carousel.Dia1.Date == agenda.Data.Date)
@@ -1464,7 +1462,7 @@ namespace Aplicativo.ViewModels
         /// <summary>
         /// Daily repeats fill every column of the week whose date is on or after the start date.
         /// </summary>
-        private void PrencherBoxDataCarouselRpetirDiariamente(Carousel carousel, MainINF listaAgenda, Agendamento agenda, int horaLayout, int horaAgendamento)
+        private void PreencherBoxDataCarouselRepetirDiariamente(Carousel carousel, MainINF listaAgenda, Agendamento agenda, int horaLayout, int horaAgendamento)
         {
 
             if (carousel.Dia1.Date >= agenda.Data.Date)
@@ -1527,7 +1525,7 @@ namespace Aplicativo.ViewModels
 
         }
 
-        private void PrencherBoxDataCarouselRpetirSemana(Carousel carousel, MainINF listaAgenda, Agendamento agenda, int horaLayout, int horaAgendamento)
+        private void PreencherBoxDataCarouselRepetirSemana(Carousel carousel, MainINF listaAgenda, Agendamento agenda, int horaLayout, int horaAgendamento)
         {
 
             // Weekdays are matched by the translated short names. Columns before the start date
@@ -1615,7 +1613,7 @@ namespace Aplicativo.ViewModels
 
         }
 
-        private void PrencherBoxDataCarouselRpetirMes(Carousel carousel, MainINF listaAgenda, Agendamento agenda, int horaLayout, int horaAgendamento)
+        private void PreencherBoxDataCarouselRepetirMes(Carousel carousel, MainINF listaAgenda, Agendamento agenda, int horaLayout, int horaAgendamento)
         {
             // Monthly repeats match on day-of-month only. A start on the 31st therefore never
             // appears in months that have fewer days.
@@ -1702,7 +1700,7 @@ namespace Aplicativo.ViewModels
 
         }
 
-        private void PrencherBoxDataCarouselRpetirAno(Carousel carousel, MainINF listaAgenda, Agendamento agenda, int horaLayout, int horaAgendamento)
+        private void PreencherBoxDataCarouselRepetirAno(Carousel carousel, MainINF listaAgenda, Agendamento agenda, int horaLayout, int horaAgendamento)
         {
             // Yearly repeats match day and month. Because this is an else-if chain, at most one
             // column per week can match, which is enough since a day and month occur once a year.
@@ -1787,7 +1785,7 @@ namespace Aplicativo.ViewModels
         {
             try
             {
-                ObservableCollection<MainINF> mais = new ObservableCollection<MainINF>();
+                ObservableCollection<MainINF> lista = new ObservableCollection<MainINF>();
 
                 for (int i = 0; i <= 23; i++)
                 {
@@ -1817,10 +1815,10 @@ namespace Aplicativo.ViewModels
                     agenda.SelectedChangeSex = new Command(async (c) => await executeSex(agenda.Id));
                     agenda.SelectedChangeSab = new Command(async (c) => await executeSab(agenda.Id));
 
-                    mais.Add(agenda);
+                    lista.Add(agenda);
                 }
 
-                return mais;
+                return lista;
             }
             catch (Exception ex)
             {
@@ -2372,7 +2370,7 @@ namespace Aplicativo.ViewModels
         
         const string corDefundodaListaDoDiaAtual = "#f7f7f7";
         /// <summary>
-        /// executeSel-style tap handlers treat a cell with this colour as selected, so an
+        /// executeSab-style tap handlers treat a cell with this colour as selected, so an
         /// appointment whose Fundo has the same value would also count as a free cell.
         /// </summary>
         const string _corDoDiaSelecionado = "#00A2E8";

@@ -91,18 +91,17 @@ namespace Aplicativo.ViewModels
                                   , Agendamento agendamento = null
                                   , List<Agendamento> lstAux = null)
         {
-            var aux = "";
-            aux = data.ToString("dddd");
+            var diaSemana = data.ToString("dddd");
             // Capitalises the first letter of the localised weekday name; "dddd" yields at least
             // one character, so Substring(0, 1) has input to work on.
-            Titulo = aux.Substring(0, 1).ToUpper() + aux.Substring(1);
+            Titulo = diaSemana.Substring(0, 1).ToUpper() + diaSemana.Substring(1);
 
             _agendamentoRepository = agendamentoRepository;
             _agendamentoService = agendamentoService;
             _dialogService = dialogService;
             _navigationService = navigationService;
 
-            Fundo = "#2196F3";
+            Fundo = Cores.Current.CorAzul;
 
             if (agendamento != null)
             {
@@ -224,8 +223,7 @@ namespace Aplicativo.ViewModels
         {
             try
             {
-                var lstAux = new List<Agendamento>();
-                lstAux = await RetornarListaPorFiltro(Filtro);
+                var lstAux = await RetornarListaPorFiltro(Filtro);
 
                 // A new collection is assigned instead of clearing the old one, so the view
                 // receives one property change for the whole list.
@@ -238,7 +236,6 @@ namespace Aplicativo.ViewModels
                     lstAgendamento.Add(item);
                 }
 
-                LstAux = new List<Agendamento>();
                 LstAux = lstAux;
 
             }
@@ -302,8 +299,6 @@ namespace Aplicativo.ViewModels
                     }
                     else
                     {
-                        var listaNova = new List<Agendamento>();
-
                         // The slot's own query, as when the page opened, so its repeating
                         // appointments stay listed.
                         foreach (var item in ageDal.GetListDiaHoraAgendaSemanal(dataAux))
@@ -378,7 +373,7 @@ namespace Aplicativo.ViewModels
                 return;
             }
 
-            var newist = new ObservableCollection<Agendamento>();
+            var novaLista = new ObservableCollection<Agendamento>();
             foreach (var item in lstAgendamento)
             {
                 if (item.Id == obj.Id)
@@ -390,10 +385,10 @@ namespace Aplicativo.ViewModels
                     item.IsVisivel = false;
                 }
 
-                newist.Add(item);
+                novaLista.Add(item);
 
             }
-            lstAgendamento = newist;
+            lstAgendamento = novaLista;
 
             IdAux = obj.Id;
         }
